@@ -5,24 +5,20 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
-public static class Program
-{
-    public static void Main()
-    {
+public static class Program {
+    public static void Main() {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Scene.Build();
         Engine.Frame();
         Console.WriteLine(Scene.Show());
 
         string line;
-        while ((line = Console.ReadLine()) != null)
-        {
+        while ((line = Console.ReadLine()) != null) {
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
 
             string note = null;
-            switch (words[0])
-            {
+            switch (words[0]) {
                 case "tap":
                     Engine.Tap();
                     Engine.Frame();

@@ -6,14 +6,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scene
-{
+public static class Scene {
     static Dictionary<string, (GameObject panel, Action press)> buttons;
 
-    public static void Build()
-    {
+    public static void Build() {
         var menuColor = new Color(0.9f, 0.9f, 0.9f, 1);
-        var cam = Make("Main Camera", null, 0, 0);
+        var cam = Make("Main Camera");
         cam.tag = "MainCamera";
         cam.transform.localPosition = new Vector3(0, 0, -10);
         cam.AddComponent<Camera>().backgroundColor = menuColor;
@@ -21,11 +19,10 @@ public static class Scene
         var border = Make("Border", cam.transform);
         border.AddComponent<BorderController>().fixPos = true;
         cameraHandler.boxCol = border.AddComponent<BoxCollider2D>();
-        cameraHandler.boxCol.size = new Vector2(20, 1);
+        cameraHandler.boxCol.size = new Vector2(100, 1);
 
         var canvas = Make("Canvas");
-        var pnls = new UIManager.Panels
-        {
+        var pnls = new UIManager.Panels {
             menu = Make("Menu", canvas.transform),
             game = Make("Game", canvas.transform, active: false),
             nextLevel = Make("NextLevel", canvas.transform, active: false),
@@ -33,11 +30,9 @@ public static class Scene
         };
         var manager = Make("Manager");
         var ui = manager.AddComponent<UIManager>();
-        ui.uis = new UIManager.UIs
-        {
+        ui.uis = new UIManager.UIs {
             pnls = pnls,
-            txts = new UIManager.Txts
-            {
+            txts = new UIManager.Txts {
                 bar_start = Make("BarStart", pnls.game.transform).AddComponent<Text>(),
                 bar_end = Make("BarEnd", pnls.game.transform).AddComponent<Text>(),
                 score = Make("Score", canvas.transform).AddComponent<Text>(),
@@ -45,20 +40,17 @@ public static class Scene
                 lvl_completed = Make("LevelCompleted", pnls.nextLevel.transform).AddComponent<Text>(),
                 highScore = Make("HighScore", pnls.menu.transform).AddComponent<Text>(),
             },
-            imgs = new UIManager.Imgs
-            {
+            imgs = new UIManager.Imgs {
                 bar = Make("Bar", pnls.game.transform).AddComponent<Image>(),
                 outBar = Make("OutBar", pnls.game.transform).AddComponent<Image>(),
                 continueTimer = Make("Timer", pnls.pnl_continue.transform).AddComponent<Image>(),
                 nextBg = Make("NextBg", pnls.nextLevel.transform).AddComponent<Image>(),
             },
         };
-        ui.gameUtils = new UIManager.GameUtils
-        {
+        ui.gameUtils = new UIManager.GameUtils {
             menu_bgColor = menuColor,
             levelUtils = new[] { Colours(0.2f, 0.6f, 0.9f), Colours(0.9f, 0.4f, 0.3f), Colours(0.4f, 0.8f, 0.4f), Colours(0.7f, 0.4f, 0.9f) },
-            levelConfigs = new UIManager.LevelConfigs
-            {
+            levelConfigs = new UIManager.LevelConfigs {
                 level_1_obs_interval = 3.5f,
                 level_1_obs_count = 3,
                 level_1_obs_scale = 1,
@@ -107,8 +99,7 @@ public static class Scene
         obs.collider = ring.AddComponent<CircleCollider2D>();
         obs.collider.radius = 1;
         obs.innerDot = Make("Dot", anchor.transform).AddComponent<SpriteRenderer>();
-        obs.balls = new[] { new Vector2(0, 1.7f), new Vector2(1.47f, -0.85f), new Vector2(-1.47f, -0.85f) }.Select(p =>
-        {
+        obs.balls = new[] { new Vector2(0, 1.7f), new Vector2(1.47f, -0.85f), new Vector2(-1.47f, -0.85f) }.Select(p => {
             var go = Hazard("Ball", anchor, p, 0, 0);
             go.AddComponent<CircleCollider2D>().radius = 0.2f;
             var rotate = go.AddComponent<RotateAround>();
@@ -123,8 +114,7 @@ public static class Scene
         spawner.star = Make("Star", active: false);
         spawner.star.AddComponent<CircleCollider2D>().radius = 0.3f;
 
-        buttons = new Dictionary<string, (GameObject, Action)>
-        {
+        buttons = new Dictionary<string, (GameObject, Action)> {
             ["play"] = (pnls.menu, () => GameManager.instance.StartLevel()),
             ["leaderboard"] = (pnls.menu, () => UIManager.instance.showLeaderboard()),
             ["rate"] = (pnls.menu, () => UIManager.instance.rateUs()),
@@ -135,16 +125,14 @@ public static class Scene
     }
 
     // A button answers only while its panel is on the screen.
-    public static string Click(string name)
-    {
+    public static string Click(string name) {
         if (name == null || !buttons.ContainsKey(name)) return "unknown button: " + name;
         if (!buttons[name].panel.activeInHierarchy) return "not on the screen: " + name;
         buttons[name].press();
         return null;
     }
 
-    public static string Show()
-    {
+    public static string Show() {
         var ui = UIManager.instance.uis;
         var open = new[] { ("menu", ui.pnls.menu), ("game", ui.pnls.game), ("level completed", ui.pnls.nextLevel), ("continue?", ui.pnls.pnl_continue) };
         var line = $"[{string.Join(", ", open.Where(p => p.Item2.activeSelf).Select(p => p.Item1))}] score {ui.txts.score.text}"
@@ -157,8 +145,7 @@ public static class Scene
         return line + $" | camera y {Camera.main.transform.position.y:0.00} size {Camera.main.orthographicSize:0.00}";
     }
 
-    static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, bool active = true)
-    {
+    static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, bool active = true) {
         var go = new GameObject(name);
         go.transform.parent = parent;
         go.transform.localPosition = new Vector3(x, y, 0);
@@ -167,8 +154,7 @@ public static class Scene
     }
 
     // Each hazard has a body of its own, so its touch goes to the ball and not to its anchor.
-    static GameObject Hazard(string name, GameObject anchor, Vector2 at, float width, float height)
-    {
+    static GameObject Hazard(string name, GameObject anchor, Vector2 at, float width, float height) {
         var go = Make(name, anchor.transform, at.x, at.y, false);
         go.tag = "Enemy";
         Body(go, RigidbodyType2D.Kinematic);
@@ -176,15 +162,13 @@ public static class Scene
         return go;
     }
 
-    static Rigidbody2D Body(GameObject go, RigidbodyType2D type)
-    {
+    static Rigidbody2D Body(GameObject go, RigidbodyType2D type) {
         var body = go.AddComponent<Rigidbody2D>();
         body.bodyType = type;
         return body;
     }
 
-    static UIManager.LevelUtils Colours(float r, float g, float b)
-    {
-        return new UIManager.LevelUtils { bgColor = new Color(r, g, b, 1), barColor = new Color(r * 0.6f, g * 0.6f, b * 0.6f, 1), circleColor = new Color(1, 1, 1, 1) };
+    static UIManager.LevelUtils Colours(float r, float g, float b) {
+        return new UIManager.LevelUtils { bgColor = new Color(r, g, b, 1), barColor = new Color(r * 0.6f, g * 0.6f, b * 0.6f, 1) };
     }
 }

@@ -31,6 +31,9 @@ public class PlayerController : MonoBehaviour
 
     void Update()
     {
+        // While the idle animation plays, in the menu, the ball hangs at its start under the logo.
+        if (anim.enabled) transform.position = startPos;
+
         if (GameManager.canPlay && Input.GetMouseButtonDown(0))
         {
             if (rigid.bodyType == RigidbodyType2D.Static)

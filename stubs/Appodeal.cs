@@ -1,29 +1,23 @@
-// Stand-in for the Appodeal ad service (AppodealAds.Unity.Api, .Common): no ad network is reached.
-// A format that was initialized counts as loaded; show prints the ad and answers as a finished ad does.
+// Stand-in for the Appodeal ad service: no ad network is reached. A format that was initialized
+// counts as loaded; show prints the ad and answers as a finished ad does.
 using System;
+using AppodealAds.Unity.Common;
 
-namespace AppodealAds.Unity.Common
-{
-    public interface IInterstitialAdListener
-    {
+namespace AppodealAds.Unity.Common {
+    public interface IInterstitialAdListener {
         void onInterstitialShown();
         void onInterstitialClosed();
     }
 
-    public interface IRewardedVideoAdListener
-    {
+    public interface IRewardedVideoAdListener {
         void onRewardedVideoShown();
         void onRewardedVideoFinished(int amount, string name);
         void onRewardedVideoClosed(bool finished);
     }
 }
 
-namespace AppodealAds.Unity.Api
-{
-    using AppodealAds.Unity.Common;
-
-    public static class Appodeal
-    {
+namespace AppodealAds.Unity.Api {
+    public static class Appodeal {
         public const int INTERSTITIAL = 1;
         public const int REWARDED_VIDEO = 2;
 
@@ -31,40 +25,22 @@ namespace AppodealAds.Unity.Api
         static IInterstitialAdListener interstitialListener;
         static IRewardedVideoAdListener rewardedListener;
 
-        public static void disableLocationPermissionCheck()
-        {
-        }
+        public static void disableLocationPermissionCheck() {}
 
-        public static void initialize(string appKey, int adTypes)
-        {
-            formats |= adTypes;
-        }
+        public static void initialize(string appKey, int adTypes) => formats |= adTypes;
 
-        public static void setInterstitialCallbacks(IInterstitialAdListener listener)
-        {
-            interstitialListener = listener;
-        }
+        public static void setInterstitialCallbacks(IInterstitialAdListener listener) => interstitialListener = listener;
 
-        public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener)
-        {
-            rewardedListener = listener;
-        }
+        public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) => rewardedListener = listener;
 
-        public static bool isLoaded(int adType)
-        {
-            return (formats & adType) == adType;
-        }
+        public static bool isLoaded(int adType) => (formats & adType) == adType;
 
-        public static void show(int adType)
-        {
-            if (adType == INTERSTITIAL)
-            {
+        public static void show(int adType) {
+            if (adType == INTERSTITIAL) {
                 Console.WriteLine("Ad: interstitial played");
                 interstitialListener.onInterstitialShown();
                 interstitialListener.onInterstitialClosed();
-            }
-            else
-            {
+            } else {
                 Console.WriteLine("Ad: rewarded video played");
                 rewardedListener.onRewardedVideoShown();
                 rewardedListener.onRewardedVideoFinished(1, "continue");
@@ -72,9 +48,6 @@ namespace AppodealAds.Unity.Api
             }
         }
 
-        public static void onResume()
-        {
-            Console.WriteLine("Ad: service resumed");
-        }
+        public static void onResume() => Console.WriteLine("Ad: service resumed");
     }
 }

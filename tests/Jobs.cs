@@ -90,7 +90,6 @@ public class Jobs
         Assert.Contains("Analytics: LEVEL_1 Fail=1", Output);
         Assert.Contains("Ad: interstitial played", Output);
         Assert.True(ui.pnls.menu.activeSelf);
-        Engine.Run(0.1f);
         Assert.Equal(("0000", "0001"), (ui.txts.score.text, ui.txts.highScore.text));
         Assert.Equal(1, PlayerPrefs.GetInt("highScore", 0));
         Assert.Contains("Leaderboard YOUR_LEADERBOARD_ID: 1 reported", Output);
@@ -106,7 +105,7 @@ public class Jobs
         Fall();
 
         Assert.True(ui.pnls.pnl_continue.activeSelf);
-        Engine.Run(1);
+        Engine.Run(0.9f);
         Assert.Equal(0.9f, ui.imgs.continueTimer.fillAmount, 2);
         Click("continue");
         Engine.Run(1);

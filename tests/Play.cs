@@ -36,7 +36,7 @@ public static class Play
             il.Emit(OpCodes.Ret);
             init.Invoke(null, null);
         }
-        Random.InitState(7);
+        UnityEngine.Random.InitState(7);
         Console.SetOut(output = new StringWriter());
         setup?.Invoke();
         Scene.Build();
@@ -87,5 +87,6 @@ public static class Play
         while (ball.rigid.velocity.y > -8) Engine.Frame();
         Engine.Tap();
         for (int i = 0; i < 1200 && !ui.pnls.menu.activeSelf && !ui.pnls.pnl_continue.activeSelf; i++) Engine.Frame();
+        Engine.Run(0.1f);
     }
 }
