@@ -81,11 +81,18 @@ public static class Play
         Engine.Run(0.1f);
     }
 
-    // Lets go while swinging down, falls below the screen, then waits for the menu or the continue offer.
-    public static void Fall()
+    // Lets go while swinging down, away from the anchors ahead.
+    public static void LetGo()
     {
         while (ball.rigid.velocity.y > -8) Engine.Frame();
         Engine.Tap();
+        Engine.Run(0.3f);
+    }
+
+    // Lets go, falls below the screen, then waits for the menu or the continue offer.
+    public static void Fall()
+    {
+        LetGo();
         for (int i = 0; i < 1200 && !ui.pnls.menu.activeSelf && !ui.pnls.pnl_continue.activeSelf; i++) Engine.Frame();
         Engine.Run(0.1f);
     }

@@ -16,7 +16,9 @@ public class Rules
             LevelSpawner.CreateLevel(false);
             Assert.Equal(count, anchors.Length);
             Assert.Equal(interval, anchors[1].transform.position.y - anchors[0].transform.position.y, 3);
-            Assert.All(anchors, a => Assert.InRange(a.GetComponent<Obstacle>().getScale(), min, max));
+            var scales = anchors.Select(a => a.GetComponent<Obstacle>().getScale()).ToArray();
+            Assert.All(scales, s => Assert.InRange(s, min, max));
+            Assert.Equal(min == max, scales.Distinct().Count() == 1);
             Assert.All(anchors, a => Assert.InRange(a.transform.position.x, -2.5f, 2.5f));
         }
         Assert.Contains(anchors, a => a.transform.position.x < -1);
@@ -59,10 +61,11 @@ public class Rules
         Open();
         UIManager.instance.gameUtils.levelConfigs.level_1_obs_count = 5;
         Start();
-        Engine.Run(2);
-        Touch(anchors[1], 1.2f);
+        Engine.Run(1.1f);
+        Touch(anchors[1], 0.8f);
         Assert.Equal((2, "+1", Color.black), (GameManager.score, ball.plusPoint.txt.text, ball.plusPoint.txt.color));
-        Touch(anchors[2], 1.2f);
+        Engine.Run(1.1f);
+        Touch(anchors[2], 0.8f);
         Assert.Equal((4, "+2", Color.red), (GameManager.score, ball.plusPoint.txt.text, ball.plusPoint.txt.color));
     }
 
@@ -71,9 +74,8 @@ public class Rules
     {
         Open();
         Start();
-        Engine.Tap();
-        Engine.Run(0.05f);
-        Touch(anchors[0], 1.2f);
+        LetGo();
+        Touch(anchors[0], 0.8f);
         Assert.Equal((-1, 1), (On, GameManager.score));
     }
 
@@ -128,11 +130,12 @@ public class Rules
         Open();
         Start();
         Fall();
+        Engine.Run(25);
         Start();
         Fall();
         Assert.Equal(2, Output.Split("Ad: interstitial played").Length);
 
-        Engine.Run(35);
+        Engine.Run(6);
         Start();
         Fall();
         Click("nothanks");
