@@ -22,7 +22,7 @@ public class AdManager : MonoBehaviour, IInterstitialAdListener, IRewardedVideoA
     void Start() {
         string id = string.Empty;
 
-        id = id_android;
+        id = Application.platform == RuntimePlatform.IPhonePlayer ? id_ios : id_android;
 
         Appodeal.disableLocationPermissionCheck ();
         // Only interstitial and rewarded formats are set up, so other ad types are never loaded

@@ -57,9 +57,9 @@ public class Obstacle : MonoBehaviour
                     // before then the circle keeps shrinking.
                     if (getScale() >= minScale)
                     {
-                        // Scales by fixedDeltaTime times timeScale in Update, so the speed depends
-                        // on frame rate. It turns around when the scale drops below minScale.
-                        setScale(getScale() - 0.5f * Time.fixedDeltaTime * Time.timeScale);
+                        // Scales by 0.5 a second of game time. It turns around when the scale
+                        // drops below minScale.
+                        setScale(getScale() - 0.5f * Time.deltaTime);
                     }
                     else
                     {
@@ -70,7 +70,7 @@ public class Obstacle : MonoBehaviour
                 {
                     if (getScale() <= maxScale)
                     {
-                        setScale(getScale() + 0.5f * Time.fixedDeltaTime * Time.timeScale);
+                        setScale(getScale() + 0.5f * Time.deltaTime);
                     }
                     else
                     {
@@ -87,11 +87,11 @@ public class Obstacle : MonoBehaviour
             {
                 if (g_right)
                 {
-                    // Moves between limits set by setMoving, at 0.5 times fixedDeltaTime per
-                    // frame.
+                    // Moves between limits set by setMoving, at 0.5 units a second of game
+                    // time.
                     if (rigid.gameObject.transform.position.x <= max_move)
                     {
-                        rigid.gameObject.transform.position += Vector3.right * Time.timeScale * 0.5f * Time.fixedDeltaTime; 
+                        rigid.gameObject.transform.position += Vector3.right * 0.5f * Time.deltaTime; 
                     }
                     else
                     {
@@ -102,7 +102,7 @@ public class Obstacle : MonoBehaviour
                 {
                     if (rigid.gameObject.transform.position.x >= min_move)
                     {
-                        rigid.gameObject.transform.position -= Vector3.right * Time.timeScale * 0.5f * Time.fixedDeltaTime;
+                        rigid.gameObject.transform.position -= Vector3.right * 0.5f * Time.deltaTime;
                     }
                     else
                     {

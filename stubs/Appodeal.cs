@@ -1,5 +1,5 @@
 // Stand-in for the Appodeal ad service: no ad network is reached. A format that was initialized
-// counts as loaded; show prints the ad and answers as a finished ad does.
+// counts as loaded, and the app key is kept; show prints the ad and answers as a finished ad does.
 using System;
 using AppodealAds.Unity.Common;
 
@@ -21,13 +21,17 @@ namespace AppodealAds.Unity.Api {
         public const int INTERSTITIAL = 1;
         public const int REWARDED_VIDEO = 2;
 
+        public static string appKey { get; private set; }
         static int formats;
         static IInterstitialAdListener interstitialListener;
         static IRewardedVideoAdListener rewardedListener;
 
         public static void disableLocationPermissionCheck() {}
 
-        public static void initialize(string appKey, int adTypes) => formats |= adTypes;
+        public static void initialize(string key, int adTypes) {
+            appKey = key;
+            formats |= adTypes;
+        }
 
         public static void setInterstitialCallbacks(IInterstitialAdListener listener) => interstitialListener = listener;
 

@@ -404,7 +404,6 @@ public class ParticleSystem : Component {
 
 public static class Time {
     public static float deltaTime, time, realtimeSinceStartup;
-    public static float fixedDeltaTime = 0.02f;
     public static float timeScale = 1;
 }
 
@@ -458,8 +457,11 @@ public static class PlayerPrefs {
 
 public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
+public enum RuntimePlatform { Android, IPhonePlayer }
+
 public static class Application {
     public static string identifier = "com.example.arcade";
+    public static RuntimePlatform platform = RuntimePlatform.Android;
     public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
     // No browser here: the address is printed.

@@ -24,6 +24,9 @@ public class Jobs
         Assert.Equal(ball.transform.position.y, rope.GetPosition(1).y);
         Assert.True(Appodeal.isLoaded(Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO));
         Assert.True(Social.localUser.authenticated);
+        Assert.Equal("YOUR_APPODEAL_ANDROID_APP_KEY", Appodeal.appKey);
+        Open(() => Application.platform = RuntimePlatform.IPhonePlayer);
+        Assert.Equal("YOUR_APPODEAL_IOS_APP_KEY", Appodeal.appKey);
     }
 
     [Fact]
