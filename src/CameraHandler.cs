@@ -22,22 +22,17 @@ public class CameraHandler : MonoBehaviour
 
     public void setCameraOrt()
     {
-        float orthographicSize;
-
         float height = Screen.height;
         float width = Screen.width;
 
         // Size grows with screen height over width, so the visible width stays 7.5 units across
         // aspect ratios. Example: 1920 by 1080 gives 1.78, so a size of about 6.67.
-        float deviceAspectRatio = (float)height / (float)width;
+        float deviceAspectRatio = height / width;
 
-        float adjustRatio = deviceAspectRatio;
+        float viewHeight = 7.5f * deviceAspectRatio;
+        float size = viewHeight * 0.5f;
 
-        float fourthTimesSize = 7.5f * adjustRatio;
-        float size = fourthTimesSize * 0.5f;
-
-        orthographicSize = size;
-        Camera.main.orthographicSize = orthographicSize;
+        Camera.main.orthographicSize = size;
     }
 
     public static void setBgColor(int i)
@@ -56,10 +51,9 @@ public class CameraHandler : MonoBehaviour
         float height = Screen.height;
         float width = Screen.width;
 
-        float deviceAspectRatio = (float)height / (float)width;
-        float adjustRatio = deviceAspectRatio; 
-        float fourthTimesSize = 7.5f * adjustRatio;  
-        float size = fourthTimesSize * 0.5f;
+        float deviceAspectRatio = height / width;
+        float viewHeight = 7.5f * deviceAspectRatio;
+        float size = viewHeight * 0.5f;
 
         // Grows the view to fit a rope of length dist with 20% margin, but never shrinks it below
         // the default size that setCameraOrt uses.
