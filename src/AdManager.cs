@@ -20,9 +20,7 @@ public class AdManager : MonoBehaviour, IInterstitialAdListener, IRewardedVideoA
     private const string id_android = "YOUR_APPODEAL_ANDROID_APP_KEY";
 
     void Start() {
-        string id = string.Empty;
-
-        id = Application.platform == RuntimePlatform.IPhonePlayer ? id_ios : id_android;
+        string id = Application.platform == RuntimePlatform.IPhonePlayer ? id_ios : id_android;
 
         Appodeal.disableLocationPermissionCheck ();
         // Only interstitial and rewarded formats are set up, so other ad types are never loaded

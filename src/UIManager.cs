@@ -126,9 +126,7 @@ public class UIManager : MonoBehaviour {
     }
 
     public void rateUs() {
-        string url = string.Empty;
-
-        url = "https://play.google.com/store/apps/details?id=" + Application.identifier;
+        string url = "https://play.google.com/store/apps/details?id=" + Application.identifier;
 
         Application.OpenURL (url);
     }
