@@ -37,7 +37,7 @@ public static class Engine {
 
     public static void Frame() {
         frame++;
-        Time.deltaTime = Time.timeScale / 60f;
+        Time.deltaTime = 1 / 60f;
         Time.time += Time.deltaTime;
         Time.realtimeSinceStartup += 1 / 60f;
         Input.down = tapped;
@@ -404,7 +404,6 @@ public class ParticleSystem : Component {
 
 public static class Time {
     public static float deltaTime, time, realtimeSinceStartup;
-    public static float timeScale = 1;
 }
 
 public static class Screen {
